@@ -1,0 +1,6 @@
+namespace VRStep {
+	public enum WalkType {
+		ForwardsOnly,
+		ForwardsBackwards
+	}
+}
