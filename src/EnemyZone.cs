@@ -14,8 +14,6 @@ public class EnemyZone : MonoBehaviour {
 	}
 
 	private void OnTriggerEnter(Collider c) {
-		// Entry checks the tag "playerRigidBody" but exit checks "player", so both tags matter for
-		// playerInZone.
 		if (c.gameObject.tag == "playerRigidBody") {
 			if (enemies != null && enemies.Length > 0) {
 				foreach (EnemyBehavior enemy in enemies) {
@@ -26,7 +24,7 @@ public class EnemyZone : MonoBehaviour {
 	}
 
 	private void OnTriggerExit(Collider c) {
-		if (c.gameObject.tag == "player") {
+		if (c.gameObject.tag == "playerRigidBody") {
 			if (enemies != null && enemies.Length > 0) {
 				foreach (EnemyBehavior enemy in enemies) {
 					enemy.playerInZone = false;

@@ -18,12 +18,13 @@ public class PlayerHealth : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hits within invulnTime seconds of each other are ignored; build index 0 loads once hp
-	/// reaches zero.
+	/// Hits within invulnTime seconds of a hit that counted are ignored; build index 0 loads once
+	/// hp reaches zero.
 	/// </summary>
 	public void Hurt(int dmg) {
 		if (invulnTimer > invulnTime) {
 			hp -= dmg;
+			invulnTimer = 0;
 
 			Color newColor = hurtPlane.material.color;
 			newColor.a = 0.6f;
