@@ -40,6 +40,7 @@ public class ExtraInput : MonoBehaviour
     /// press edge.
     /// </summary>
     private bool _magnetJustDown;
+    private bool _magnetWasDown;
 
     private bool _magnetJustUp;
 
@@ -211,16 +212,10 @@ public class ExtraInput : MonoBehaviour
         if (useMagnet)
         {
             magnetData.Update();
-            // Gives a one-frame edge: true on the first frame IsDown holds, false on the next even
-            // if still held, then true again only after a frame without it.
-            if (magnetData.IsDown() && !_magnetJustDown)
-            {
-                _magnetJustDown = true;
-            }
-            else
-            {
-                _magnetJustDown = false;
-            }
+            // Gives a one-frame edge: true on the first frame IsDown holds, false while it is still
+            // held, then true again only after a frame without it.
+            _magnetJustDown = magnetData.IsDown() && !_magnetWasDown;
+            _magnetWasDown = magnetData.IsDown();
             if (magnetData.IsUp() && !_magnetJustUp)
             {
                 _magnetJustUp = true;
