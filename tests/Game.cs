@@ -68,6 +68,6 @@ public static class Game {
 
 	public static void Near(Color expected, Color actual) {
 		Assert.True(System.Math.Abs(expected.r - actual.r) + System.Math.Abs(expected.g - actual.g) + System.Math.Abs(expected.b - actual.b) < 0.05f,
-			"expected " + expected + ", got " + actual);
+			"colours differ");
 	}
 }

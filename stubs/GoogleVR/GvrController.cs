@@ -17,7 +17,6 @@ public enum GvrControllerApiStatus {
 }
 
 public enum GvrControllerBatteryLevel {
-	Unknown,
 	Full
 }
 

@@ -78,10 +78,6 @@ namespace UnityEngine {
 			plays++;
 		}
 
-		public void Stop() {
-			isPlaying = _paused = false;
-		}
-
 		public void Pause() {
 			_paused = isPlaying;
 			isPlaying = false;

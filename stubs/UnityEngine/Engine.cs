@@ -28,7 +28,6 @@ namespace UnityEngine {
 		/// </summary>
 		public static void Step(float deltaTime) {
 			Time.deltaTime = deltaTime;
-			Time.time += deltaTime;
 			Time.frameCount++;
 			Input.NextFrame();
 			AwakeAll();
@@ -60,7 +59,7 @@ namespace UnityEngine {
 			pendingLevel = -1;
 			loadedLevel = 0;
 			quit = false;
-			Time.deltaTime = Time.time = 0;
+			Time.deltaTime = 0;
 			Time.frameCount = 0;
 			Input.Reset();
 			PlayerPrefs.values = null;
@@ -169,7 +168,6 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
 	}
 

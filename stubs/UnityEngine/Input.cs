@@ -64,9 +64,7 @@ namespace UnityEngine {
 		public static bool GetKey(string name) { return _held.Contains(name); }
 		public static bool GetKeyDown(string name) { return _down.Contains(name); }
 		public static bool GetKeyUp(string name) { return _up.Contains(name); }
-		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
-		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(Name(key)); }
 		public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }

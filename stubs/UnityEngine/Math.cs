@@ -11,10 +11,6 @@ namespace UnityEngine {
 		}
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-
-		public override string ToString() {
-			return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")";
-		}
 	}
 
 	public struct Vector3 {
@@ -194,10 +190,6 @@ namespace UnityEngine {
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString() {
-			return "RGBA(" + r.ToString("0.000") + ", " + g.ToString("0.000") + ", " + b.ToString("0.000") + ", " + a.ToString("0.000") + ")";
-		}
 	}
 
 	public static class Mathf {
@@ -285,6 +277,5 @@ namespace UnityEngine {
 	}
 
 	public struct LayerMask {
-		public int value;
 	}
 }

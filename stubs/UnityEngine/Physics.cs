@@ -47,8 +47,6 @@ namespace UnityEngine {
 
 	public class Collision {
 		public Collider collider;
-
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public struct RaycastHit {
