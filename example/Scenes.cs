@@ -106,6 +106,20 @@ public static class Scenes {
 		return t;
 	}
 
+	/// <summary>
+	/// A slider in front of its wider pane, both under a panel at pos.
+	/// </summary>
+	static T Slider<T>(string name, Vector3 pos, out GameObject pane) where T : MonoBehaviour, new() {
+		GameObject panel = Obj(name + "Panel", null, pos);
+		GameObject slider = Obj(name, panel.transform, new Vector3(1, 0, 0), new Vector3(1, 0.4f, 0.2f));
+		Mesh(slider, grey);
+		Collide<BoxCollider>(slider);
+		slider.AddComponent<GvrAudioSource>();
+		pane = Obj(name + "Pane", panel.transform, new Vector3(0, 0, 0.2f), new Vector3(4.4f, 0.6f, 0.1f));
+		Collide<BoxCollider>(pane);
+		return slider.AddComponent<T>();
+	}
+
 	static Color grey = new Color(0.5f, 0.5f, 0.5f), green = new Color(0, 1, 0), blue = new Color(0, 0, 1);
 
 	public static void Menu() {
@@ -245,17 +259,12 @@ public static class Scenes {
 		line.sharedMaterial = door.lineUnpowered;
 		door.lineMaterials = new[] { frame, line };
 
-		GameObject doorPanel = Obj("DoorSliderPanel", null, new Vector3(40, 1.4f, 4));
-		GameObject doorSliderObj = Obj("DoorSlider", doorPanel.transform, new Vector3(1, 0, 0), new Vector3(1, 0.4f, 0.2f));
-		Mesh(doorSliderObj, grey);
-		Collide<BoxCollider>(doorSliderObj);
-		doorSliderObj.AddComponent<GvrAudioSource>();
-		doorSlider = doorSliderObj.AddComponent<DoorSlider>();
-		doorSlider.sliderPane = Obj("DoorSliderPane", doorPanel.transform, new Vector3(0, 0, 0.2f), new Vector3(4.4f, 0.6f, 0.1f));
-		Collide<BoxCollider>(doorSlider.sliderPane);
-		doorSlider.visPaneLeft = Obj("PaneLeft", doorPanel.transform, new Vector3(-1.5f, 0, 0)).transform;
-		doorSlider.visPaneMid = Obj("PaneMid", doorPanel.transform, Vector3.zero, new Vector3(0, 1, 1)).transform;
-		doorSlider.visPaneRight = Obj("PaneRight", doorPanel.transform, new Vector3(1.5f, 0, 0)).transform;
+		doorSlider = Slider<DoorSlider>("DoorSlider", new Vector3(40, 1.4f, 4), out GameObject doorPane);
+		doorSlider.sliderPane = doorPane;
+		Transform doorPanel = doorSlider.transform.parent;
+		doorSlider.visPaneLeft = Obj("PaneLeft", doorPanel, new Vector3(-1.5f, 0, 0)).transform;
+		doorSlider.visPaneMid = Obj("PaneMid", doorPanel, Vector3.zero, new Vector3(0, 1, 1)).transform;
+		doorSlider.visPaneRight = Obj("PaneRight", doorPanel, new Vector3(1.5f, 0, 0)).transform;
 		doorSlider.door = door;
 		door.slider = doorSlider;
 		doorSlider.normalColor = grey;
@@ -298,14 +307,8 @@ public static class Scenes {
 		powerHub.unpoweredColor = grey;
 		powerHub.poweredObjects = new Powerable[] { door, platform, powerLight, powerPanel };
 
-		GameObject sliderPanel = Obj("SliderPanel", null, new Vector3(20, 1.4f, 4));
-		GameObject sliderObj = Obj("Slider", sliderPanel.transform, new Vector3(1, 0, 0), new Vector3(1, 0.4f, 0.2f));
-		Mesh(sliderObj, grey);
-		Collide<BoxCollider>(sliderObj);
-		sliderObj.AddComponent<GvrAudioSource>();
-		powerSlider = sliderObj.AddComponent<PowerSlider>();
-		powerSlider.sliderPane = Obj("SliderPane", sliderPanel.transform, new Vector3(0, 0, 0.2f), new Vector3(4.4f, 0.6f, 0.1f));
-		Collide<BoxCollider>(powerSlider.sliderPane);
+		powerSlider = Slider<PowerSlider>("Slider", new Vector3(20, 1.4f, 4), out GameObject pane);
+		powerSlider.sliderPane = pane;
 		powerSlider.poweredObjects = new Powerable[] { powerHub };
 		powerSlider._powered = true;
 		powerSlider.normalColor = grey;
