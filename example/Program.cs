@@ -34,7 +34,7 @@ public static class Program {
 		}
 		Input.acceleration = new Vector3(0, -1, 0);
 		Run(5);
-		Report("4. walked into the endzone");
+		Report("4. walked in place toward the endzone");
 
 		Press(KeyCode.M);
 		Report("5. M pressed");

@@ -30,7 +30,7 @@ public static class GvrControllerInput {
 		get {
 			if (_frame != Time.frameCount) {
 				_frame = Time.frameCount;
-				bool oculus = XRSettings.loadedDeviceName.ToLower().Contains(ExtraInput.OCULUS_DEVICE_NAME);
+				bool oculus = XRSettings.loadedDeviceName.ToLower().Contains("oculus");
 				if (_provider == null || oculus != _providerIsOculus) {
 					_provider = oculus ? (IControllerProvider)new GearVRControllerProvider() : new EmulatedControllerProvider();
 					_providerIsOculus = oculus;
