@@ -204,10 +204,6 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random _rng = new System.Random();
 
-		public static void InitState(int seed) {
-			_rng = new System.Random(seed);
-		}
-
 		/// <summary>
 		/// The upper bound is excluded, unless it equals the lower one.
 		/// </summary>

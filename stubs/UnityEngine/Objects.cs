@@ -23,10 +23,6 @@ namespace UnityEngine {
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o) {
-			return o != null;
-		}
-
 		public override bool Equals(object o) {
 			return ReferenceEquals(this, o);
 		}
