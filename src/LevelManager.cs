@@ -147,7 +147,7 @@ public class LevelManager : MonoBehaviour
             print(val);
         }
         if (instance.furthestLevel > _maxLevel || instance.furthestCheckpoint > _maxCheckpoint||
-            instance.furthestLevel < 0 || instance.furthestCheckpoint < 0)
+            instance.furthestLevel < 1 || instance.furthestCheckpoint < 0)
         {
             PlayerPrefs.SetInt("progress", 4);
             instance.furthestLevel = 1;

@@ -34,10 +34,10 @@ public class TiltForMenu : MonoBehaviour {
 					OpenMenu();
 				}
 			}
-
-			// The look-down trigger lasts one frame only.
-			lookDownMenuTriggered = false;
 		}
+
+		// The look-down trigger lasts one frame only.
+		lookDownMenuTriggered = false;
 	}
 
 	/// <summary>

@@ -20,11 +20,13 @@ public class MenuTests {
 	public void MissingOrOutOfRangeProgressResetsToFour() {
 		Game.Boot();
 		Assert.Equal(4, PlayerPrefs.GetInt("progress"));
-		Game.Boot(prefs: () => PlayerPrefs.SetInt("progress", 30));
-		Assert.Equal(4, PlayerPrefs.GetInt("progress"));
-		Assert.Equal(1, LevelManager.FurthestLevel());
-		Assert.True(Scenes.levelButtons[0].interactable);
-		Assert.False(Scenes.levelButtons[1].interactable);
+		foreach (int saved in new[] { 30, 3 }) {
+			Game.Boot(prefs: () => PlayerPrefs.SetInt("progress", saved));
+			Assert.Equal(4, PlayerPrefs.GetInt("progress"));
+			Assert.Equal(1, LevelManager.FurthestLevel());
+			Assert.True(Scenes.levelButtons[0].interactable);
+			Assert.False(Scenes.levelButtons[1].interactable);
+		}
 	}
 
 	[Fact]
@@ -101,12 +103,15 @@ public class MenuTests {
 	[Fact]
 	public void MenuOpensAheadOfThePlayerWithMovementOffAndClosesWithMovementBack() {
 		Game.Boot();
+		Game.Look(Scenes.lookDownTrigger.transform.position);
 		Game.Press("m");
 		Assert.False(Scenes.tiltForMenu.showMenu);
 
-		Game.Level(2);
-		Game.Run();
+		Scenes.head.transform.localRotation = Quaternion.identity;
+		Scenes.menuActions.LoadLevel(2);
+		Game.Run(2);
 		Assert.False(MenuActions.menuCanvas.enabled);
+		Assert.False(Scenes.bodyRigidbody.isKinematic);
 		Game.Press("m");
 		Assert.True(MenuActions.menuCanvas.enabled);
 		Assert.True(Scenes.bodyRigidbody.isKinematic);

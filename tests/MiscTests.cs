@@ -82,6 +82,7 @@ public class MiscTests {
 		Assert.True(music != null && Scenes.music == null);
 		ContinuousMusic.PauseMusic();
 		Assert.False(source.isPlaying);
+		ContinuousMusic.PauseMusic();
 		ContinuousMusic.UnpauseMusic();
 		Assert.True(source.isPlaying);
 	}

@@ -79,7 +79,7 @@ namespace UnityEngine {
 		}
 
 		public void Pause() {
-			_paused = isPlaying;
+			_paused = _paused || isPlaying;
 			isPlaying = false;
 		}
 
