@@ -156,6 +156,10 @@ public static class Scenes {
 		daydreamLaser = Obj("DaydreamLaser", body.transform, new Vector3(0.3f, 0, 0.2f)).AddComponent<GvrLaserPointer>();
 		oculusLeftLaser = Obj("OculusLeftLaser", body.transform, new Vector3(-0.3f, 0, 0.2f)).AddComponent<GvrLaserPointer>();
 		oculusRightLaser = Obj("OculusRightLaser", body.transform, new Vector3(0.3f, 0, 0.2f)).AddComponent<GvrLaserPointer>();
+		// the lasers start switched off; ExtraInput turns on the one its headset uses
+		foreach (GvrLaserPointer laser in new[] { daydreamLaser, oculusLeftLaser, oculusRightLaser }) {
+			laser.gameObject.SetActive(false);
+		}
 
 		GameObject inputObj = Obj("Input", root.transform, Vector3.zero);
 		input = inputObj.AddComponent<ExtraInput>();

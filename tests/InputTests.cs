@@ -93,36 +93,41 @@ public class InputTests {
 		Assert.Equal(0, ExtraInput.GetJoystickAxis().y);
 	}
 
+	/// <summary>
+	/// The pointer is the module's and the only one of the four switched on.
+	/// </summary>
+	static void OnlyPointerOn(GvrBasePointer pointer) {
+		Assert.Same(pointer, GvrPointerInputModule.Pointer);
+		GvrBasePointer[] all = { Scenes.reticle, Scenes.daydreamLaser, Scenes.oculusLeftLaser, Scenes.oculusRightLaser };
+		Assert.Equal(new[] { pointer }, System.Array.FindAll(all, p => p.gameObject.activeSelf));
+	}
+
 	[Fact]
 	public void DeviceNameChoosesHeadsetAndOnePointer() {
 		Game.Boot("Daydream View");
 		Assert.Equal(ExtraInput.VRHeadsetType.Daydream, ExtraInput.headsetType);
-		Assert.Same(Scenes.daydreamLaser, GvrPointerInputModule.Pointer);
-		Assert.False(Scenes.reticle.gameObject.activeSelf);
+		OnlyPointerOn(Scenes.daydreamLaser);
 
 		Game.Boot("");
 		Assert.Equal(ExtraInput.VRHeadsetType.Cardboard, ExtraInput.headsetType);
-		Assert.Same(Scenes.reticle, GvrPointerInputModule.Pointer);
-		Assert.False(Scenes.daydreamLaser.gameObject.activeSelf);
+		OnlyPointerOn(Scenes.reticle);
 	}
 
 	[Fact]
 	public void OculusPointerFollowsTheConnectedController() {
 		Game.Boot("oculus");
 		Assert.Equal(ExtraInput.VRHeadsetType.Oculus, ExtraInput.headsetType);
-		Assert.Same(Scenes.reticle, GvrPointerInputModule.Pointer);
+		OnlyPointerOn(Scenes.reticle);
 		OVRInput.connected = OVRInput.Controller.RTrackedRemote;
 		OVRInput.active = OVRInput.Controller.RTrackedRemote;
 		Game.Run();
-		Assert.Same(Scenes.oculusRightLaser, GvrPointerInputModule.Pointer);
-		Assert.False(Scenes.reticle.gameObject.activeSelf);
+		OnlyPointerOn(Scenes.oculusRightLaser);
 		OVRInput.connected = OVRInput.Controller.LTrackedRemote;
 		Game.Run();
 		Assert.Same(Scenes.oculusRightLaser, GvrPointerInputModule.Pointer);
 		OVRInput.active = OVRInput.Controller.LTrackedRemote;
 		Game.Run();
-		Assert.Same(Scenes.oculusLeftLaser, GvrPointerInputModule.Pointer);
-		Assert.False(Scenes.oculusRightLaser.gameObject.activeSelf);
+		OnlyPointerOn(Scenes.oculusLeftLaser);
 	}
 
 	[Fact]
@@ -138,6 +143,19 @@ public class InputTests {
 		Assert.True(MenuActions.menuCanvas.enabled);
 		Game.Look(Scenes.continueButton.transform.position);
 		Game.Press(ExtraInput.joystickButton);
+		Assert.False(MenuActions.menuCanvas.enabled);
+		Game.Run(60);
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void GearVRTouchpadClickOnContinueLoadsTheLevel() {
+		Game.Boot("oculus", () => PlayerPrefs.SetInt("progress", 9));
+		Game.Look(Scenes.continueButton.transform.position);
+		OVRInput.active = OVRInput.Controller.Touchpad;
+		OVRInput.touchpadClick = true;
+		Game.Run();
+		OVRInput.touchpadClick = false;
 		Assert.False(MenuActions.menuCanvas.enabled);
 		Game.Run(60);
 		Assert.Equal(2, Application.loadedLevel);

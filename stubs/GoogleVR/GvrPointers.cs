@@ -16,8 +16,14 @@ public class GvrPointerInputModule : MonoBehaviour {
 	public static GvrBasePointer Pointer;
 	public GvrPointerInputModuleImpl Impl = new GvrPointerInputModuleImpl();
 
+	/// <summary>
+	/// The pointer's own trigger, a screen tap or the controller's click, clicks as well.
+	/// </summary>
 	void Update() {
 		Impl.Process();
+		if (Input.GetMouseButtonDown(0) || GvrControllerInput.ClickButtonDown) {
+			Impl.HandleTriggerDown();
+		}
 	}
 }
 
