@@ -23,7 +23,7 @@ public static class Scenes {
 	public static GvrReticlePointer reticle;
 	public static GvrLaserPointer daydreamLaser, oculusLeftLaser, oculusRightLaser;
 	public static MenuActions menuActions;
-	public static Button continueButton, exitButton, creditsButton;
+	public static Button continueButton, exitButton, creditsButton, loadLevelButton, resetSettingsButton, captureButton;
 	public static Button[] levelButtons;
 	public static Options options;
 	public static SwapCredits credits;
@@ -86,12 +86,25 @@ public static class Scenes {
 		return c;
 	}
 
-	static Button MakeButton(string name, Transform parent, Vector3 pos, string tag, System.Action onClick) {
+	/// <summary>
+	/// A button-sized object with a collider for the pointer.
+	/// </summary>
+	static T Clickable<T>(string name, Transform parent, Vector3 pos, string tag = "Untagged") where T : Component, new() {
 		GameObject g = Obj(name, parent, pos, new Vector3(1, 0.3f, 0.1f), tag);
 		Collide<BoxCollider>(g);
-		Button b = g.AddComponent<Button>();
+		return g.AddComponent<T>();
+	}
+
+	static Button MakeButton(string name, Transform parent, Vector3 pos, string tag, System.Action onClick) {
+		Button b = Clickable<Button>(name, parent, pos, tag);
 		b.onClick.AddListener(() => onClick());
 		return b;
+	}
+
+	static Toggle MakeToggle(string name, Transform parent, float y, System.Action<bool> onChange) {
+		Toggle t = Clickable<Toggle>(name, parent, new Vector3(0, y, 0));
+		t.onValueChanged.AddListener(onChange);
+		return t;
 	}
 
 	static T Ui<T>(string name, Transform parent) where T : Component, new() {
@@ -177,6 +190,7 @@ public static class Scenes {
 		menuActions = menu.AddComponent<MenuActions>();
 		continueButton = MakeButton("Continue", menu.transform, new Vector3(0, 0.6f, 0), "Untagged", menuActions.LoadCurrentProgress);
 		exitButton = MakeButton("Exit", menu.transform, new Vector3(0, -0.6f, 0), "Untagged", menuActions.ExitGame);
+		loadLevelButton = MakeButton("LoadLevel1", menu.transform, Vector3.zero, "Untagged", () => menuActions.LoadLevel(1));
 		levelButtons = new Button[17];
 		for (int i = 0; i < 17; i++) {
 			int combined = i + 4;
@@ -185,15 +199,19 @@ public static class Scenes {
 				() => menuActions.LoadLevelCheckpoint(combined));
 		}
 		options = Obj("Options", menu.transform, new Vector3(-3, 0, 0)).AddComponent<Options>();
-		options.sliderText = Ui<Text>("SensitivityText", options.transform);
-		options.sliderSensitivity = Ui<Slider>("Sensitivity", options.transform);
-		options.togBackwards = Ui<Toggle>("Backwards", options.transform);
-		options.togSound = Ui<Toggle>("StepSound", options.transform);
-		options.togMagnet = Ui<Toggle>("Magnet", options.transform);
-		options.togVignette = Ui<Toggle>("Vignette", options.transform);
-		options.togDaydreamTouchpad = Ui<Toggle>("DaydreamTouchpad", options.transform);
-		options.togJoystickHorizontal = Ui<Toggle>("JoystickHorizontal", options.transform);
-		options.buttonText = Ui<Text>("JoystickButtonText", options.transform);
+		Transform optionsPanel = options.transform;
+		options.sliderText = Ui<Text>("SensitivityText", optionsPanel);
+		options.sliderSensitivity = Ui<Slider>("Sensitivity", optionsPanel);
+		options.sliderSensitivity.onValueChanged.AddListener(options.SetSensitivity);
+		options.togBackwards = MakeToggle("Backwards", optionsPanel, 1.2f, options.SetBackwards);
+		options.togSound = MakeToggle("StepSound", optionsPanel, 0.8f, options.SetStepSound);
+		options.togMagnet = MakeToggle("Magnet", optionsPanel, 0.4f, options.SetMagnet);
+		options.togVignette = MakeToggle("Vignette", optionsPanel, 0, options.SetComfortVignette);
+		options.togDaydreamTouchpad = MakeToggle("DaydreamTouchpad", optionsPanel, -0.4f, options.SetDaydreamTouchpad);
+		options.togJoystickHorizontal = MakeToggle("JoystickHorizontal", optionsPanel, -0.8f, options.SetJoystickHorizontal);
+		resetSettingsButton = MakeButton("ResetSettings", optionsPanel, new Vector3(0, -1.2f, 0), "Untagged", options.ResetSettings);
+		captureButton = MakeButton("JoystickButton", optionsPanel, new Vector3(0, -1.6f, 0), "Untagged", options.SetJoystickButton);
+		options.buttonText = Ui<Text>("JoystickButtonText", captureButton.transform);
 		credits = Obj("Credits", menu.transform, new Vector3(-5, 0, 0)).AddComponent<SwapCredits>();
 		credits.credits1 = Ui<Text>("Credits1", credits.transform);
 		credits.credits2 = Ui<Text>("Credits2", credits.transform);

@@ -62,6 +62,14 @@ public static class Game {
 		head.rotation = Quaternion.LookRotation(point - head.position, Vector3.up);
 	}
 
+	/// <summary>
+	/// Gazes at the target and taps the screen.
+	/// </summary>
+	public static void Click(Component target) {
+		Look(target.transform.position);
+		Press("mouse 0");
+	}
+
 	public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.05f) {
 		Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
 	}

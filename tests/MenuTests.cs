@@ -48,14 +48,14 @@ public class MenuTests {
 	[Fact]
 	public void LevelSelectLoadsByIndexAtOnceAndByCombinedNumberAfterTheFade() {
 		Game.Boot();
-		Scenes.menuActions.LoadLevel(3);
-		Game.Run();
-		Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
+		Game.Click(Scenes.loadLevelButton);
+		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+		Assert.False(MenuActions.menuCanvas.enabled);
 		Game.Near(new Vector3(0, 1, 0), Scenes.body.transform.position);
 
 		Scenes.menuActions.LoadLevelCheckpoint(14);
 		Game.Run(10);
-		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(1, Application.loadedLevel);
 		Game.Run(50);
 		Assert.Equal(3, Application.loadedLevel);
 		Game.Near(new Vector3(40, 1, 0), Scenes.body.transform.position);
@@ -154,21 +154,23 @@ public class MenuTests {
 		Assert.Equal(WalkType.ForwardsOnly, Scenes.walk.walkType);
 		Assert.False(Scenes.options.togBackwards.isOn);
 
-		Scenes.options.SetBackwards(true);
-		Scenes.options.SetSensitivity(0);
-		Scenes.options.SetMagnet(false);
-		Scenes.options.SetStepSound(false);
+		Game.Click(Scenes.options.togBackwards);
+		Game.Click(Scenes.options.togMagnet);
+		Game.Click(Scenes.options.togSound);
+		Scenes.options.sliderSensitivity.value = 0;
+		Assert.True(Scenes.options.togBackwards.isOn);
 		Assert.Equal(WalkType.ForwardsBackwards, Scenes.walk.walkType);
 		Assert.Equal(0.7f, StepDetector.instance.stepMinThreshold, 3);
 		Assert.False(ExtraInput.useMagnet);
 		Assert.False(Scenes.body.GetComponent<PlaySoundOnStep>().shouldPlay);
 		Assert.Equal(1, PlayerPrefs.GetInt("backwardsEnabled"));
 		Assert.Equal(0, PlayerPrefs.GetInt("useMagnet"));
+		Assert.Equal(0, PlayerPrefs.GetFloat("sensitivity", -1));
 		Assert.Equal("0.00", Scenes.options.sliderText.text);
 
-		Scenes.options.ResetSettings();
+		Game.Click(Scenes.resetSettingsButton);
 		Assert.Equal(0.31f, StepDetector.instance.stepMinThreshold, 3);
-		Assert.True(ExtraInput.useMagnet);
+		Assert.True(ExtraInput.useMagnet && Scenes.options.togMagnet.isOn);
 	}
 
 	[Fact]
@@ -186,8 +188,7 @@ public class MenuTests {
 	[Fact]
 	public void JoystickButtonCaptureTakesThePressedButtonOrTimesOut() {
 		Game.Boot();
-		Scenes.options.SetJoystickButton();
-		Game.Run();
+		Game.Click(Scenes.captureButton);
 		Assert.Equal("press a button", Scenes.options.buttonText.text);
 		Input.SetKey("joystick 2 button 5", true);
 		Game.Run();

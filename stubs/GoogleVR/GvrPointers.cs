@@ -74,13 +74,18 @@ public class GvrPointerInputModuleImpl {
 	}
 
 	/// <summary>
-	/// Clicks the interactable button the pointer is on.
+	/// Clicks the interactable button the pointer is on, or flips the interactable toggle.
 	/// </summary>
 	public void HandleTriggerDown() {
 		GameObject target = PointedAt();
-		Button button = target == null ? null : target.GetComponent<Button>();
-		if (button != null && button.interactable) {
+		Selectable selectable = target == null ? null : target.GetComponent<Selectable>();
+		if (selectable == null || !selectable.interactable) {
+			return;
+		}
+		if (selectable is Button button) {
 			button.onClick.Invoke();
+		} else if (selectable is Toggle toggle) {
+			toggle.isOn = !toggle.isOn;
 		}
 	}
 }

@@ -109,6 +109,18 @@ namespace UnityEngine.Events {
 			foreach (Action a in _listeners.ToArray()) a();
 		}
 	}
+
+	public class UnityEvent<T> {
+		List<Action<T>> _listeners = new List<Action<T>>();
+
+		public void AddListener(Action<T> call) {
+			_listeners.Add(call);
+		}
+
+		public void Invoke(T arg) {
+			foreach (Action<T> a in _listeners.ToArray()) a(arg);
+		}
+	}
 }
 
 namespace UnityEngine.UI {
@@ -116,16 +128,45 @@ namespace UnityEngine.UI {
 		public string text = "";
 	}
 
+	/// <summary>
+	/// Setting the value to a different one sends onValueChanged, as a drag on the UI does.
+	/// </summary>
 	public class Slider : Behaviour {
-		public float value;
+		float _value;
+		public Events.UnityEvent<float> onValueChanged = new Events.UnityEvent<float>();
+
+		public float value {
+			get { return _value; }
+			set {
+				if (value == _value) return;
+				_value = value;
+				onValueChanged.Invoke(value);
+			}
+		}
 	}
 
-	public class Toggle : Behaviour {
-		public bool isOn;
-	}
-
-	public class Button : Behaviour {
+	public class Selectable : Behaviour {
 		public bool interactable = true;
+	}
+
+	/// <summary>
+	/// Setting isOn to a different value sends onValueChanged; the pointer module's click flips it.
+	/// </summary>
+	public class Toggle : Selectable {
+		bool _isOn;
+		public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
+
+		public bool isOn {
+			get { return _isOn; }
+			set {
+				if (value == _isOn) return;
+				_isOn = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+	}
+
+	public class Button : Selectable {
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 }
