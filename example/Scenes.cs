@@ -42,13 +42,14 @@ public static class Scenes {
 	public static GrabableObject box;
 	public static EnemyZone enemyZone;
 	public static EnemyBehavior[] enemies;
-	public static Spawner spawner;
 	public static TutorialNextTextTrigger tutorial;
 	public static BarrierDoor barrier;
 	public static ChildOnlyPosition follower;
 	public static ShowFPS fps;
 	public static TakeScreenshot screenshot;
 	public static TestOVRInput ovrInputLog;
+	// the last level, scene 5
+	public static Spawner spawner;
 
 	/// <summary>
 	/// Unity's build list: the menu, levels 1 to 4 and the last level.
@@ -339,18 +340,7 @@ public static class Scenes {
 		powerSlider.unpoweredColor = new Color(0.2f, 0.2f, 0.2f);
 
 		// checkpoint 3: the box for the tractor beam
-		GameObject boxObj = Obj("Box", null, new Vector3(60, 1.4f, 6), new Vector3(0.5f, 0.5f, 0.5f), "box");
-		Mesh(boxObj, grey, grey);
-		Collide<BoxCollider>(boxObj);
-		boxObj.AddComponent<Rigidbody>().useGravity = false;
-		boxObj.AddComponent<GvrAudioSource>();
-		box = boxObj.AddComponent<GrabableObject>();
-		box.stateColors = new[] { grey, blue, green, green, grey };
-		box.collideClip = new AudioClip();
-		box.throwClip = new AudioClip();
-		boxObj.AddComponent<ResetOnFall>();
-		boxObj.AddComponent<PlaySoundOnCollision>();
-		Trigger(boxObj, boxObj, "OnPointerEnter", "OnPointerLeave");
+		box = Box(new Vector3(60, 1.4f, 6));
 
 		// past checkpoint 3: the enemies
 		Transform target = GameObject.FindGameObjectWithTag("playerRigidBody")?.transform;
@@ -358,12 +348,6 @@ public static class Scenes {
 		Collider zoneCollider = Collide<BoxCollider>(enemyZone.gameObject, true);
 		enemies = new[] { Enemy(new Vector3(78, 3, 12), target, zoneCollider), Enemy(new Vector3(82, 3, 12), target, zoneCollider) };
 		enemyZone.enemies = enemies;
-		spawner = Obj("Spawner", null, new Vector3(80, 3, 16)).AddComponent<Spawner>();
-		Obj("SpawnPoint0", spawner.transform, new Vector3(-3, 0, 0));
-		Obj("SpawnPoint1", spawner.transform, new Vector3(3, 0, 0));
-		spawner.enemyPrefab = Engine.Prefab(Enemy(Vector3.zero, null, null).gameObject);
-		spawner.target = target;
-		spawner.zone = zoneCollider;
 		follower = Obj("EnemyGlow", null, new Vector3(78, 4, 12)).AddComponent<ChildOnlyPosition>();
 		follower.locParent = enemies[0].transform;
 
@@ -380,6 +364,25 @@ public static class Scenes {
 		fps = fpsObj.AddComponent<ShowFPS>();
 		screenshot = Obj("Screenshot", null, Vector3.zero).AddComponent<TakeScreenshot>();
 		ovrInputLog = Obj("OVRInputLog", null, Vector3.zero).AddComponent<TestOVRInput>();
+	}
+
+	/// <summary>
+	/// The box the tractor beam grabs and throws.
+	/// </summary>
+	static GrabableObject Box(Vector3 pos) {
+		GameObject boxObj = Obj("Box", null, pos, new Vector3(0.5f, 0.5f, 0.5f), "box");
+		Mesh(boxObj, grey, grey);
+		Collide<BoxCollider>(boxObj);
+		boxObj.AddComponent<Rigidbody>().useGravity = false;
+		boxObj.AddComponent<GvrAudioSource>();
+		GrabableObject grabable = boxObj.AddComponent<GrabableObject>();
+		grabable.stateColors = new[] { grey, blue, green, green, grey };
+		grabable.collideClip = new AudioClip();
+		grabable.throwClip = new AudioClip();
+		boxObj.AddComponent<ResetOnFall>();
+		boxObj.AddComponent<PlaySoundOnCollision>();
+		Trigger(boxObj, boxObj, "OnPointerEnter", "OnPointerLeave");
+		return grabable;
 	}
 
 	static EnemyBehavior Enemy(Vector3 pos, Transform target, Collider zone) {
@@ -406,5 +409,18 @@ public static class Scenes {
 		for (int i = 0; i < 4; i++) {
 			Obj("Checkpoint" + i, checkpoints.transform, new Vector3(i * 20, 1, 100));
 		}
+
+		// around checkpoint 0, where the player stays: the spawner, its zone and the box to throw
+		Transform target = GameObject.FindGameObjectWithTag("playerRigidBody")?.transform;
+		GameObject zone = Obj("SpawnerZone", null, new Vector3(0, 3, 100), new Vector3(20, 8, 20));
+		spawner = Obj("Spawner", null, new Vector3(0, 3, 108)).AddComponent<Spawner>();
+		Obj("SpawnPoint0", spawner.transform, new Vector3(-3, 0, 0));
+		Obj("SpawnPoint1", spawner.transform, new Vector3(3, 0, 0));
+		EnemyBehavior prefab = Enemy(Vector3.zero, null, null);
+		prefab.playerInZone = true;
+		spawner.enemyPrefab = Engine.Prefab(prefab.gameObject);
+		spawner.target = target;
+		spawner.zone = Collide<BoxCollider>(zone, true);
+		box = Box(new Vector3(0, 1.4f, 104));
 	}
 }

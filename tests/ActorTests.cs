@@ -9,6 +9,19 @@ public class ActorTests {
 	}
 
 	/// <summary>
+	/// The last level with one enemy spawned, awake, and no swarm attack to come.
+	/// </summary>
+	static EnemyBehavior SpawnOne() {
+		Game.Level(5);
+		Game.Run();
+		Scenes.spawner.spawnTime = 0.1f;
+		Scenes.spawner.maxEnemies = 1;
+		Scenes.spawner.swarmAttackDelay = 100;
+		Game.Run(6);
+		return Spawned(Scenes.spawner)[0];
+	}
+
+	/// <summary>
 	/// At checkpoint 3, gaze on the box, press, and pull until it is held.
 	/// </summary>
 	static GrabableObject Grab() {
@@ -72,12 +85,8 @@ public class ActorTests {
 
 	[Fact]
 	public void FarEnemyApproachesThenRepositionsAndHovers() {
-		Game.Level();
-		Game.Run();
-		EnemyBehavior enemy = Scenes.enemies[1];
+		EnemyBehavior enemy = SpawnOne();
 		enemy.shouldAttack = false;
-		enemy.spawnerRef = Scenes.spawner;
-		Scenes.body.transform.position = new Vector3(82, 1, 2);
 		var seen = new HashSet<EnemyState>();
 		for (int i = 0; i < 300; i++) {
 			Game.Run();
@@ -85,18 +94,18 @@ public class ActorTests {
 		}
 		Assert.Subset(seen, new HashSet<EnemyState> { EnemyState.MoveTowardsTarget, EnemyState.SwitchPosition, EnemyState.Hover });
 		Assert.DoesNotContain(EnemyState.ChargeAttack, seen);
-		Assert.True(Scenes.enemyZone.GetComponent<Collider>().bounds.Contains(enemy.targetLocation));
+		Assert.True(Scenes.spawner.zone.bounds.Contains(enemy.targetLocation));
 	}
 
 	[Fact]
 	public void SwoopThatMissesSwingsPastAndRepositions() {
-		Game.Level();
+		EnemyBehavior enemy = SpawnOne();
+		for (int i = 0; enemy.state != EnemyState.ChargeAttack; i++) {
+			Assert.True(i < 200, "no charge");
+			Game.Run();
+		}
 		Game.Run();
-		EnemyBehavior enemy = Scenes.enemies[0];
-		enemy.spawnerRef = Scenes.spawner;
-		Scenes.body.transform.position = new Vector3(78, 1, 10);
-		Game.Run(2);
-		Scenes.body.transform.position = new Vector3(70, 1, 10);
+		Scenes.body.transform.position += new Vector3(-8, 0, 0);
 		Game.RunSeconds(2.6f);
 		Assert.Equal(EnemyState.Attack, enemy.state);
 		Game.RunSeconds(1);
@@ -104,23 +113,6 @@ public class ActorTests {
 		Game.RunSeconds(4);
 		Assert.False(enemy.shouldAttack);
 		Assert.NotEqual(EnemyState.Miss, enemy.state);
-	}
-
-	[Fact]
-	public void BoxKillsAnEnemyAndTellsTheSpawner() {
-		Game.Level();
-		Game.Run();
-		Scenes.spawner.spawnTime = 0.1f;
-		Scenes.spawner.maxEnemies = 1;
-		Game.Run(10);
-		Assert.Equal(1, Scenes.spawner.enemyCount);
-		Scenes.spawner.spawnTime = 100;
-		EnemyBehavior spawned = Spawned(Scenes.spawner)[0];
-		Scenes.box.transform.position = spawned.transform.position;
-		Game.Run(2);
-		Assert.True(spawned == null);
-		Assert.Equal(0, Scenes.spawner.enemyCount);
-		Assert.Equal(1, Scenes.spawner.killedEnemies);
 	}
 
 	[Fact]

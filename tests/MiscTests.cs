@@ -7,35 +7,47 @@ using Xunit;
 
 public class MiscTests {
 	[Fact]
-	public void SpawnerSpawnsAtItsPointsUpToTheCapAndSendsHoveringEnemiesToAttack() {
-		Game.Level();
+	public void SpawnerSpawnsAtItsPointsUpToTheCapSendsOneToAttackAndCountsAKill() {
+		Game.Level(5);
 		Game.Run();
 		Spawner spawner = Scenes.spawner;
 		spawner.spawnTime = 0.5f;
 		spawner.maxEnemies = 2;
-		Game.RunSeconds(3);
 		List<EnemyBehavior> spawned = ActorTests.Spawned(spawner);
+		for (int i = 0; spawned.Count < 2; i++) {
+			Assert.True(i < 100, "too few spawned");
+			int count = spawned.Count;
+			Game.Run();
+			if (spawned.Count > count) {
+				// where it was spawned, and left to the spawner to send to attack
+				EnemyBehavior e = spawned[count];
+				Assert.Same(e.GetComponent<AudioSource>(), e.audioSource);
+				Assert.Same(spawner, e.spawnerRef);
+				Assert.Equal(3, Math.Abs(e.transform.position.x - spawner.transform.position.x), 3);
+				e.shouldAttack = false;
+			}
+		}
+		Game.RunSeconds(1);
 		Assert.Equal(2, spawned.Count);
 		Assert.Equal(2, spawner.enemyCount);
-		foreach (EnemyBehavior e in spawned) {
-			Assert.Same(e.GetComponent<AudioSource>(), e.audioSource);
-			Assert.Same(spawner, e.spawnerRef);
-			Assert.Equal(3, Math.Abs(e.transform.position.x - spawner.transform.position.x), 3);
+
+		for (int i = 0; !spawned.Exists(e => e.state == EnemyState.ChargeAttack || e.state == EnemyState.Attack); i++) {
+			Assert.True(i < 300, "none sent to attack");
+			Game.Run();
 		}
-		foreach (EnemyBehavior e in spawned) {
-			e.enabled = false;
-			e.shouldAttack = false;
-		}
-		spawned[0].state = EnemyState.Hover;
-		spawner.swarmAttackTimer = 0;
-		Game.RunSeconds(spawner.swarmAttackDelay + 0.1f);
-		Assert.True(spawned[0].shouldAttack);
-		Assert.False(spawned[1].shouldAttack);
+		spawner.spawnTime = 100;
+		EnemyBehavior hit = spawned[0];
+		Scenes.box.transform.position = hit.transform.position;
+		Game.Run(2);
+		Assert.True(hit == null);
+		// the other may stand close enough to go with it
+		Assert.True(spawner.killedEnemies > 0);
+		Assert.Equal(2, spawner.enemyCount + spawner.killedEnemies);
 	}
 
 	[Fact]
 	public void KillsRaiseTheDifficultyInSteps() {
-		Game.Level();
+		Game.Level(5);
 		Game.Run();
 		Spawner spawner = Scenes.spawner;
 		var kills = new Dictionary<int, (float, int, float)> {
