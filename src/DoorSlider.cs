@@ -73,9 +73,9 @@ public class DoorSlider : MonoBehaviour {
 				Vector3 largePane = new Vector3(0.0f, 1.0f, 1.0f);
 				visPaneMid.localScale = Vector3.Lerp(visPaneMid.localScale, largePane, t);
 				Vector3 compareZPos = transform.localPosition;
-				compareZPos.z = 0.0f;
-				// Distance is compared with Z zeroed so that only X and Y count; _done ensures
-				// OpenDoor is called once.
+				compareZPos.z = targetZ;
+				// Distance is compared with Z set to the target's so that only X and Y count; _done
+				// ensures OpenDoor is called once.
 				if (Vector3.Distance(compareZPos, targetPos) <= 0.05 && _done == false) {
 					door.OpenDoor();
 					_done = true;

@@ -137,6 +137,7 @@ public class PowerTests {
 	[Fact]
 	public void DoorSliderPulledPastXDistOpensTheDoor() {
 		Game.Level(1, 2);
+		Scenes.doorSlider.visPaneLeft.localPosition += new Vector3(0, 0, 0.3f);
 		Game.Run();
 		Scenes.powerHub.Power();
 		Game.Near(Scenes.door.doorPowered, Scenes.door.GetComponent<MeshRenderer>().material.color);
