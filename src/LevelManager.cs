@@ -93,12 +93,12 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Buttons are collected once and ordered by name, so button names must sort in level and
-    /// checkpoint order.
+    /// Buttons are collected again once a collected one is destroyed, and ordered by name, so
+    /// button names must sort in level and checkpoint order.
     /// </summary>
     private static void SetEnabledLevelButtons()
     {
-        if (_levelButtons == null)
+        if (_levelButtons == null || _levelButtons.Exists(b => b == null))
         {
             _levelButtons = new List<Button>();
             var levelButtons = GameObject.FindGameObjectsWithTag("levelButton");

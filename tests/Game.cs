@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.XR;
 using Xunit;
@@ -18,7 +17,6 @@ public static class Game {
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
 		prefs?.Invoke();
-		typeof(LevelManager).GetField("_levelButtons", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		OVRInput.connected = OVRInput.active = OVRInput.Controller.None;
 		OVRInput.back = OVRInput.touchpadClick = OVRInput.touching = false;
 		EmulatedControllerProvider.clickButton = EmulatedControllerProvider.appButton = EmulatedControllerProvider.isTouching = false;
