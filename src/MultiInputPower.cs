@@ -18,7 +18,8 @@ public class MultiInputPower : Powerable
         mrenderer = GetComponent<MeshRenderer>();
 
         // With powerCount 0, or enough initial power, it starts powered and powers its outputs at
-        // Start.
+        // Start; otherwise, unless marked powered, it sends its outputs nothing, as they never had
+        // its power.
         if (curPowerCount >= powerCount)
         {
             SendPower();
@@ -27,7 +28,10 @@ public class MultiInputPower : Powerable
         }
         else
         {
-            UnpowerAll();
+            if (powered)
+            {
+                UnpowerAll();
+            }
             mrenderer.material.color = unpoweredColor;
             powered = false;
         }
@@ -42,9 +46,8 @@ public class MultiInputPower : Powerable
     public override void Power()
     {
         curPowerCount++;
-        // Outputs get Power again on each extra input past the threshold, so downstream counters
-        // can be raised more than once.
-        if (curPowerCount >= powerCount)
+        // Outputs get Power only when the threshold is reached, not again on each extra input.
+        if (!powered && curPowerCount >= powerCount)
         {
             powered = true;
             SendPower();
@@ -55,8 +58,8 @@ public class MultiInputPower : Powerable
     public override void Unpower()
     {
         curPowerCount--;
-        // Likewise each Unpower below the threshold unpowers every output again.
-        if (curPowerCount < powerCount)
+        // Likewise outputs get Unpower only when the count drops below the threshold.
+        if (powered && curPowerCount < powerCount)
         {
             powered = false;
             UnpowerAll();

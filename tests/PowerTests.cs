@@ -69,16 +69,23 @@ public class PowerTests {
 	[Fact]
 	public void MultiInputPowerNeedsPowerCountInputsAndForwardsBoth() {
 		Game.Level(1, 1);
-		Scenes.powerHub.powerCount = 2;
+		GameObject g = new GameObject("FirstHub");
+		g.AddComponent<MeshRenderer>();
+		MultiInputPower first = g.AddComponent<MultiInputPower>();
+		first.powerCount = 2;
+		first.poweredObjects = new Powerable[] { Scenes.powerHub };
 		Game.Run();
 		Assert.False(Scenes.powerHub.powered);
-		Scenes.powerHub.Power();
-		Assert.False(Scenes.powerHub.powered || Scenes.door.powered);
-		Scenes.powerHub.Power();
-		Assert.True(Scenes.powerHub.powered && Scenes.door.powered && Scenes.powerPanel.powered);
+		first.Power();
+		Assert.False(first.powered || Scenes.powerHub.powered || Scenes.door.powered);
+		first.Power();
+		Assert.True(first.powered && Scenes.powerHub.powered && Scenes.door.powered && Scenes.powerPanel.powered);
 		Game.Near(Scenes.powerHub.poweredColor, Scenes.powerHub.GetComponent<MeshRenderer>().material.color);
-		Scenes.powerHub.Unpower();
-		Assert.False(Scenes.powerHub.powered || Scenes.door.powered || Scenes.powerPanel.powered);
+		// an input past the count, then two taken away
+		first.Power();
+		first.Unpower();
+		first.Unpower();
+		Assert.False(first.powered || Scenes.powerHub.powered || Scenes.door.powered || Scenes.powerPanel.powered);
 		Game.Near(Scenes.powerHub.unpoweredColor, Scenes.powerHub.GetComponent<MeshRenderer>().material.color);
 	}
 
