@@ -46,7 +46,9 @@ public class RaisingPlatform : Powerable {
 
 		// audio
 		if (Vector3.Distance(transform.localPosition, _targetPos) > 0.1f) {
-			_audio.Play();
+			if (!_audio.isPlaying) {
+				_audio.Play();
+			}
 		} else {
 			_audio.Stop();
 		}

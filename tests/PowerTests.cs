@@ -114,6 +114,7 @@ public class PowerTests {
 		Scenes.platform.Power();
 		Game.Run(5);
 		Assert.True(audio.isPlaying);
+		Assert.Equal(1, audio.plays);
 		Game.Run(100);
 		Game.Near(new Vector3(30, 2, 5), Scenes.platform.transform.position);
 		Assert.False(audio.isPlaying);
