@@ -43,6 +43,7 @@ public class ExtraInput : MonoBehaviour
     private bool _magnetWasDown;
 
     private bool _magnetJustUp;
+    private bool _magnetWasUp;
 
     //for movement instead of walking
     public static bool useTouchpad;
@@ -216,7 +217,7 @@ public class ExtraInput : MonoBehaviour
             // held, then true again only after a frame without it.
             _magnetJustDown = magnetData.IsDown() && !_magnetWasDown;
             _magnetWasDown = magnetData.IsDown();
-            if (magnetData.IsUp() && !_magnetJustUp)
+            if (magnetData.IsUp() && !_magnetWasUp)
             {
                 _magnetJustUp = true;
             }
@@ -224,6 +225,7 @@ public class ExtraInput : MonoBehaviour
             {
                 _magnetJustUp = false;
             }
+            _magnetWasUp = magnetData.IsUp();
         }
     }
 
