@@ -41,8 +41,7 @@ internal class GearVRControllerProvider : Gvr.Internal.IControllerProvider
 
         outState.orientation = OVRInput.GetLocalControllerRotation(oculusTracked);
         outState.accel = OVRInput.GetLocalControllerAcceleration(oculusTracked);
-        // Fills the gyro field with the angular acceleration reading.
-        outState.gyro = OVRInput.GetLocalControllerAngularAcceleration(oculusTracked);
+        outState.gyro = OVRInput.GetLocalControllerAngularVelocity(oculusTracked);
 
         outState.isTouching = OVRInput.Get(OVRInput.Touch.PrimaryTouchpad, OVRInput.Controller.Active);
         outState.touchPos = OVRInput.Get(OVRInput.Axis2D.PrimaryTouchpad, OVRInput.Controller.Active);

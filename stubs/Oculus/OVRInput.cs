@@ -36,7 +36,7 @@ public static class OVRInput {
 	public static bool back, touchpadClick, touching, recentered;
 	public static Vector2 touchPos;
 	public static Quaternion rotation = Quaternion.identity;
-	public static Vector3 acceleration, angularAcceleration;
+	public static Vector3 acceleration, angularVelocity;
 
 	private static int _frame = -1;
 	private static bool[] _now = new bool[3], _was = new bool[3];
@@ -77,6 +77,6 @@ public static class OVRInput {
 	public static bool IsControllerConnected(Controller c) { return (connected & c) != 0; }
 	public static Quaternion GetLocalControllerRotation(Controller c) { return rotation; }
 	public static Vector3 GetLocalControllerAcceleration(Controller c) { return acceleration; }
-	public static Vector3 GetLocalControllerAngularAcceleration(Controller c) { return angularAcceleration; }
+	public static Vector3 GetLocalControllerAngularVelocity(Controller c) { return angularVelocity; }
 	public static bool GetControllerWasRecentered(Controller c = Controller.Active) { return recentered; }
 }
