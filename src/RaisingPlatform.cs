@@ -24,7 +24,7 @@ public class RaisingPlatform : Powerable {
 		_targetPos = _origPos;
 		_curSpeed = raiseSpeed;
 		_raisedPos = _origPos;
-		_raisedPos += transform.forward * heightChange;
+		_raisedPos += transform.localRotation * Vector3.forward * heightChange;
 
 		_audio = GetComponent<GvrAudioSource>();
 	}
@@ -68,7 +68,7 @@ public class RaisingPlatform : Powerable {
 	/// </summary>
 	public void SetNewHeight(float newHeight) {
 		Vector3 newRaisedPos = _origPos;
-		newRaisedPos += transform.forward * newHeight;
+		newRaisedPos += transform.localRotation * Vector3.forward * newHeight;
 
 		if (_raisedPos == _targetPos) {
 			_targetPos = newRaisedPos;
