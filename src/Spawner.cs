@@ -113,9 +113,11 @@ public class Spawner : MonoBehaviour {
 			maxEnemies += 1;
 			swarmAttackDelay -= 1;
 		} else if (killedEnemies % 10 == 0) {
-			// speed up attack time
+			// speed up attack time, down to one attack a second
 			// increase enemy count
-			swarmAttackDelay -= 1;
+			if (swarmAttackDelay > 1) {
+				swarmAttackDelay -= 1;
+			}
 			maxEnemies += 1;
 		}
 	}
