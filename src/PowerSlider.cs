@@ -144,8 +144,8 @@ public class PowerSlider : MonoBehaviour {
 			Vector3 finalPos = transform.localPosition;
 			// The hit point is converted to slider-local space, so its x is the offset still
 			// needed.
-			Vector3 localpossss = transform.InverseTransformPoint(_positionOnPane);
-			finalPos.x += localpossss.x;
+			Vector3 localPosOnPane = transform.InverseTransformPoint(_positionOnPane);
+			finalPos.x += localPosOnPane.x;
 			transform.localPosition = finalPos;
 
 			ClampX();
@@ -153,10 +153,10 @@ public class PowerSlider : MonoBehaviour {
 			// When not dragging the slider follows the timer back toward _initialPos as time runs
 			// out.
 			float percent = _timer  / timeAmount;
-			float ypos = _initialPos.x - (percent * xDist);
-			Vector3 dumbpos = transform.localPosition;
-			dumbpos.x = ypos;
-			transform.localPosition = dumbpos;
+			float xPos = _initialPos.x - (percent * xDist);
+			Vector3 newPos = transform.localPosition;
+			newPos.x = xPos;
+			transform.localPosition = newPos;
 		}
 	}
 
