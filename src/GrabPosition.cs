@@ -29,16 +29,15 @@ public class GrabPosition : MonoBehaviour
             }
             float val = curDot*-2;
             float dist = Mathf.Lerp(2f, 1.1f, val);
-            Vector3 backDir = transform.position;
-            Vector3 temp = transform.parent.forward;
-            temp.y = 0;
-            temp.Normalize();
+            Vector3 flatForward = transform.parent.forward;
+            flatForward.y = 0;
+            flatForward.Normalize();
             // While looking down, the object sits on the horizontal projection of the parent's
             // forward, starting at the grandparent's position, so it stays in view instead of
             // going under the floor. Its height stays fixed relative to the grandparent.
-            backDir = transform.parent.parent.position + temp * dist;
-            backDir.y = transform.parent.parent.position.y + initialCamDiff.y;
-            transform.position = backDir;
+            Vector3 newPos = transform.parent.parent.position + flatForward * dist;
+            newPos.y = transform.parent.parent.position.y + initialCamDiff.y;
+            transform.position = newPos;
         }
         else
         {
