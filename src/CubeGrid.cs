@@ -18,8 +18,7 @@ public class CubeGrid : MonoBehaviour {
 				GameObject g = Instantiate(gridPrefab);
 				g.transform.parent = transform;
 
-				Vector3 pos;
-				pos = new Vector3();
+				Vector3 pos = new Vector3();
 				// Cell (i, j) goes at (i*spacing, 0, j*spacing); e.g. spacing 2 puts (3,1) at
 				// (6,0,2).
 				pos.x = i * spacing;

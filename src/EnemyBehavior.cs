@@ -197,8 +197,7 @@ public class EnemyBehavior : MonoBehaviour {
 	/// failures it falls back to lastPos.
 	/// </summary>
 	private Vector3 GetPotentialNewPosition() {
-		Vector3 targetPos;
-		targetPos = new Vector3();
+		Vector3 targetPos = new Vector3();
 
 		bool valid = false;
 
