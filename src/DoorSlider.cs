@@ -67,9 +67,9 @@ public class DoorSlider : MonoBehaviour {
 				float t = animSpeed * Time.deltaTime;
 				left.transform.localPosition = Vector3.Lerp(left.transform.localPosition, targetPos, t);
 				right.transform.localPosition = Vector3.Lerp(right.transform.localPosition, targetPos, t);
-				Vector3 newPane = Vector3.Lerp(transform.localPosition, targetPos, t);
-				newPane.z = savedZ;
-				transform.localPosition = newPane;
+				Vector3 newSliderPos = Vector3.Lerp(transform.localPosition, targetPos, t);
+				newSliderPos.z = savedZ;
+				transform.localPosition = newSliderPos;
 				Vector3 largePane = new Vector3(0.0f, 1.0f, 1.0f);
 				visPaneMid.localScale = Vector3.Lerp(visPaneMid.localScale, largePane, t);
 				Vector3 compareZPos = transform.localPosition;

@@ -20,13 +20,13 @@ internal class GearVRControllerProvider : Gvr.Internal.IControllerProvider
 
   public void ReadState(Gvr.Internal.ControllerState outState) 
 	{
-        var oculusTracked = OVRInput.Controller.Touchpad;
+        var touchpadController = OVRInput.Controller.Touchpad;
 
         // Overwritten below in both branches, so this value never reaches callers.
         outState.connectionState = GvrConnectionState.Disconnected;
         // Only the touchpad controller counts as connected; any other active controller is
         // reported as an error, and the motion and button fields are left as they were.
-        if (OVRInput.GetActiveController() == oculusTracked)
+        if (OVRInput.GetActiveController() == touchpadController)
 		{
             outState.connectionState = GvrConnectionState.Connected;
             outState.apiStatus = GvrControllerApiStatus.Ok;
@@ -39,9 +39,9 @@ internal class GearVRControllerProvider : Gvr.Internal.IControllerProvider
 		      return;
         }
 
-        outState.orientation = OVRInput.GetLocalControllerRotation(oculusTracked);
-        outState.accel = OVRInput.GetLocalControllerAcceleration(oculusTracked);
-        outState.gyro = OVRInput.GetLocalControllerAngularVelocity(oculusTracked);
+        outState.orientation = OVRInput.GetLocalControllerRotation(touchpadController);
+        outState.accel = OVRInput.GetLocalControllerAcceleration(touchpadController);
+        outState.gyro = OVRInput.GetLocalControllerAngularVelocity(touchpadController);
 
         outState.isTouching = OVRInput.Get(OVRInput.Touch.PrimaryTouchpad, OVRInput.Controller.Active);
         outState.touchPos = OVRInput.Get(OVRInput.Axis2D.PrimaryTouchpad, OVRInput.Controller.Active);

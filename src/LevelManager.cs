@@ -87,8 +87,8 @@ public class LevelManager : MonoBehaviour
             _player.StartLevel();
             _player.DisableMovement();
             _player.SetPlayerPosition(pos);
-            var pos2 = _player._playerRigidBody.transform.position;
-            print("now player pos is: " + pos2);
+            var playerPos = _player._playerRigidBody.transform.position;
+            print("now player pos is: " + playerPos);
         }
     }
 
